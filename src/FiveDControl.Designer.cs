@@ -10,7 +10,6 @@ namespace VdcModuleFived
 	using System;
 	using System.ComponentModel;
 	using System.Data;
-	using ScheduleDataSet = VdcObjects.ScheduleDataSet;
     using System.Collections.Generic;
 
     partial class FiveDControl
@@ -69,6 +68,7 @@ namespace VdcModuleFived
             this.colCustomCostD = new DevExpress.XtraScheduler.Native.ResourceTreeColumn();
             this.colCustomCostE = new DevExpress.XtraScheduler.Native.ResourceTreeColumn();
             this.contextMenuStrip_ResTree = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.deleteToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.deleteBlockToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.addSiblingTaskToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.addSubtaskToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -125,6 +125,7 @@ namespace VdcModuleFived
             this.repositoryItemTextEdit2});
             this.resourcesTree1.SchedulerControl = this.schedulerControl1;
             this.resourcesTree1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.resourcesTree1_MouseDown);
+            this.resourcesTree1.CellValueChanged += new DevExpress.XtraTreeList.CellValueChangedEventHandler(this.resourcesTree1_CellValueChanged);
             // 
             // resourceTreeColumnId
             // 
@@ -228,12 +229,19 @@ namespace VdcModuleFived
             // contextMenuStrip_ResTree
             // 
             this.contextMenuStrip_ResTree.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.deleteToolStripMenuItem,
             this.deleteBlockToolStripMenuItem,
             this.addSiblingTaskToolStripMenuItem,
             this.addSubtaskToolStripMenuItem});
             this.contextMenuStrip_ResTree.Name = "contextMenuStrip_ResTree";
             resources.ApplyResources(this.contextMenuStrip_ResTree, "contextMenuStrip_ResTree");
             this.contextMenuStrip_ResTree.Opening += new System.ComponentModel.CancelEventHandler(this.contextMenuStrip_ResTree_Opening);
+            // 
+            // deleteToolStripMenuItem
+            // 
+            this.deleteToolStripMenuItem.Name = "deleteToolStripMenuItem";
+            resources.ApplyResources(this.deleteToolStripMenuItem, "deleteToolStripMenuItem");
+            this.deleteToolStripMenuItem.Click += new System.EventHandler(this.ToolStripMenuItem_Delete_Click);
             // 
             // deleteBlockToolStripMenuItem
             // 
@@ -404,6 +412,7 @@ namespace VdcModuleFived
         private DevExpress.XtraScheduler.Native.ResourceTreeColumn colCustomCostE;
         private System.Windows.Forms.ToolStripMenuItem addSiblingTaskToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem addSubtaskToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deleteToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem deleteBlockToolStripMenuItem;
         
         private void BeginUpdateMethod()

@@ -10,10 +10,8 @@ using DevExpress.XtraTreeList.Nodes;
 using VdcCommon;
 using VdcInterfaces;
 using VdcObjects;
-using VdcObjects.CodeGenerators.MsProject;
 using VdcDorvavia;
-using VdcUi.Controls;
-using ScheduleDataSet = VdcObjects.ScheduleDataSet;
+using ScheduleDataSet = VdcModuleFived.ScheduleDataSet;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +21,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using System.Xml.Serialization;
-using TransitionHandler = VdcObjects.CodeGenerators.MsProject.TransitionHandler;
+using TransitionHandler = VdcModuleFived.TransitionHandler;
 
 namespace VdcModuleFived
 {
@@ -32,6 +30,7 @@ namespace VdcModuleFived
     {
         bool ChangingSelectedTime = false;
         bool delayFivedNodeChecks = false;
+        bool TimelineMarkerCleared = false;
 
         private Rectangle TimelineRect = Rectangle.Empty;
         private FiveDViewModel _viewModel;
@@ -101,6 +100,7 @@ namespace VdcModuleFived
         public void ClearTimelineMarker()
         {
             TimelineRect = Rectangle.Empty;
+            TimelineMarkerCleared = true;
             schedulerControl1.Invalidate();
         }
 
@@ -139,6 +139,21 @@ namespace VdcModuleFived
                 }
                 customCostcolumns[i].Visible = columnActive;
             }
+        }
+
+        private void FiveDControl_Load(object sender, EventArgs e)
+        {
+            DoLoad();
+            ViewModel.Schedule.CostFields.CostFieldsRowChanged += UpdateCustomCostColumnVisibility;
+            UpdateCustomCostColumnVisibility();
+            // A schedule taken over from a loaded project brings its own cost fields.
+            OnScheduleViewModelChanged += () => ViewModel.Schedule.CostFields.CostFieldsRowChanged += UpdateCustomCostColumnVisibility;
+            ViewModel.OnScheduleDataSetLoading += schedulerStorage1.BeginUpdate;
+            ViewModel.OnScheduleDataSetLoaded += ViewModel_OnScheduleDataSetLoaded;
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+            ViewModel.Updating += BeginUpdateMethod;
+            ViewModel.Updated += EndUpdateMethod;
+            VdcProject.Instance.isVmpzLoaded.PropertyChanged += isVmpzLoaded_PropertyChanged;
         }
 
         private void DoLoad()
@@ -240,12 +255,12 @@ namespace VdcModuleFived
             schedulerStorage1.EndUpdate();
             schedulerStorage1.RefreshData();
 
-            var dateStartsCollection = scheduleDataSet1.ActivityTimeline.Select(d => d.StartDate);
+            var dateStartsCollection = ViewModel.Schedule.ActivityTimeline.Select(d => d.StartDate);
             // With no timeline rows the min and max both become DateTime.Now, so the target
             // interval has zero length.
             DateTime minDate = dateStartsCollection.Count() > 0 ? dateStartsCollection.Min() : DateTime.Now;
 
-            var dateEndsCollection = scheduleDataSet1.ActivityTimeline.Select(d2 => d2.EndDate);
+            var dateEndsCollection = ViewModel.Schedule.ActivityTimeline.Select(d2 => d2.EndDate);
             DateTime maxDate = dateEndsCollection.Count() > 0 ? dateEndsCollection.Max() : DateTime.Now;
 
             TimeInterval timeInterval = new TimeInterval(minDate, maxDate);
@@ -271,6 +286,7 @@ namespace VdcModuleFived
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "SelectedTime") {
+                TimelineMarkerCleared = false;
 
                 schedulerControl1.Invalidate();
                 this.Update();
@@ -308,6 +324,16 @@ namespace VdcModuleFived
             TimelineRect.Width = 2;
             if (TimelineRect != Rectangle.Empty)
                 e.Graphics.FillRectangle(Brushes.Red, TimelineRect);
+        }
+
+        private void schedulerControl1_CustomDrawTimeCell(object sender, CustomDrawObjectEventArgs e)
+        {
+            // The header cell holding the selected time places the marker at that time's x,
+            // across the whole height of the scheduler.
+            var cell = e.ObjectInfo as SelectableIntervalViewInfo;
+            if (TimelineMarkerCleared || cell == null || !cell.Interval.Contains(ViewModel.SelectedTime)) return;
+            var x = cell.Bounds.X + (int)(cell.Bounds.Width * (ViewModel.SelectedTime - cell.Interval.Start).TotalSeconds / cell.Interval.Duration.TotalSeconds);
+            TimelineRect = new Rectangle(x, 0, 2, schedulerControl1.Height);
         }
 
         private void schedulerControl1_VisibleIntervalChanged(object sender, EventArgs e)
@@ -517,7 +543,7 @@ namespace VdcModuleFived
             newtask.ParentId = parentId;
             newtask.Name = "New task "+newtask.Id.ToString();
             newtask.Cost = 0;
-            newtask.TransitionEnum = VdcObjects.CodeGenerators.MsProject.TransitionHandler.Transition.AddHighlight;
+            newtask.TransitionEnum = TransitionHandler.Transition.AddHighlight;
             newtask.Source = "UserDefined";
             newtask.VmGroup = "";
             ImportHandlerMsProject.ViewModel.Schedule.Task.AddTaskRow(newtask);
@@ -550,7 +576,7 @@ namespace VdcModuleFived
                 task.Name = taskName;
                 task.Cost = 0;
                 // Top-level tasks (parentId 0) get Transition NA, and child tasks get Summary.
-                task.TransitionEnum = parentId == 0 ? VdcObjects.CodeGenerators.MsProject.TransitionHandler.Transition.NA : VdcObjects.CodeGenerators.MsProject.TransitionHandler.Transition.Summary;
+                task.TransitionEnum = parentId == 0 ? TransitionHandler.Transition.NA : TransitionHandler.Transition.Summary;
                 task.Source = "UserDefined";
                 task.VmGroup = groupName;
                 ImportHandlerMsProject.ViewModel.Schedule.Task.AddTaskRow(task);

@@ -10,18 +10,13 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using DevExpress.XtraScheduler;
-using Microsoft.Office.Interop.Excel;
 using VdcCommon;
 using VdcCommon.CanBeInModel;
 using VdcObjects;
-using VdcDorvavia.Fived.AdaptedFiles;
 using VdcUi;
-using Application = Microsoft.Office.Interop.Excel.Application;
 using DataColumnCollection = System.Data.DataColumnCollection;
 using DataRow = System.Data.DataRow;
 using Point = System.Drawing.Point;
-using UnsafeNativeMethods = VdcDorvavia.Fived.UnsafeNativeMethods;
-using VdcDorvavia.Fived.Ui;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using VdcObjects.Rendering;
 using VdcCommon;
 
 namespace VdcModuleFived

@@ -1,10 +1,7 @@
 using System;
 using VdcCommon;
-using VdcObjects.Primitives;
 using System.Collections.Generic;
 using System.Xml;
-using VdcObjects.Rendering;
-using VdcObjects.Primitives.Properties;
 using VdcObjects;
 using System.Data;
 using System.Linq;

@@ -23,6 +23,10 @@ namespace VdcModuleFived
             RemoveTemporary = 17,
             None = 0,
             ReDesigned = 93,
+            // Tasks that are not applicable or only sum up others leave their group visible
+            // before, during and after them.
+            Summary = 21,
+            NA = 85,
         }
 
 
