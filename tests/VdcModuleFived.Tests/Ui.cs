@@ -68,25 +68,45 @@ namespace VdcModuleFived.Tests
         }
 
         /// <summary>
-        /// Answers the next dialog that opens: types fileName into it when given, then clicks the
-        /// button with that caption.
+        /// Until disposed, answers each dialog that opens: types fileName into it when given, then
+        /// clicks the button with that caption. Count says how many it answered.
         /// </summary>
-        public static void Answer(string button, string fileName = null)
+        public sealed class Answers : IDisposable
         {
-            var known = Application.OpenForms.Cast<Form>().ToList();
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
+            private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 50 };
+
+            public Answers(string button, string fileName)
             {
-                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !known.Contains(f) && f.Visible);
-                var target = dialog == null ? null : All(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
-                if (target == null)
-                    return;
-                timer.Dispose();
-                if (fileName != null)
-                    All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = fileName;
-                target.PerformClick();
-            };
-            timer.Start();
+                var answered = Application.OpenForms.Cast<Form>().ToList();
+                _timer.Tick += (sender, e) =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !answered.Contains(f) && f.Visible);
+                    var target = dialog == null ? null : All(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
+                    if (target == null)
+                        return;
+                    answered.Add(dialog);
+                    Count++;
+                    Texts.Add(dialog.Text);
+                    if (fileName != null)
+                        All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = fileName;
+                    target.PerformClick();
+                };
+                _timer.Start();
+            }
+
+            public int Count { get; private set; }
+
+            public System.Collections.Generic.List<string> Texts { get; } = new System.Collections.Generic.List<string>();
+
+            public void Dispose()
+            {
+                _timer.Dispose();
+            }
+        }
+
+        public static Answers Answer(string button, string fileName = null)
+        {
+            return new Answers(button, fileName);
         }
 
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
