@@ -9,7 +9,7 @@ namespace VdcModuleFived.Tests
 {
     public class ImportTests
     {
-        private static readonly string[] Tasks =
+        internal static readonly string[] Tasks =
         {
             "10|1|Shell|2027-01-01T08:00:00|2027-03-01T17:00:00|100000|Walls",
             "11|1.1|Foundation|2027-01-01T08:00:00|2027-02-01T17:00:00|250050|Foundation",
