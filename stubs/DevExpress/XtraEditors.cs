@@ -60,6 +60,23 @@ namespace DevExpress.XtraEditors
         public DateEdit()
         {
             Format = DateTimePickerFormat.Short;
+            DataBindings.CollectionChanged += DataBindings_CollectionChanged;
+        }
+
+        /// <summary>
+        /// Mono's bindings don't follow INotifyPropertyChanged sources, so the editor reads a bound
+        /// value again when its source says it changed.
+        /// </summary>
+        private void DataBindings_CollectionChanged(object sender, CollectionChangeEventArgs e)
+        {
+            var binding = e.Element as Binding;
+            var source = binding == null ? null : binding.DataSource as INotifyPropertyChanged;
+            if (e.Action == CollectionChangeAction.Add && source != null)
+                source.PropertyChanged += (o, args) =>
+                {
+                    if (args.PropertyName == binding.BindingMemberInfo.BindingField)
+                        binding.ReadValue();
+                };
         }
 
         public event EventHandler EditValueChanged;

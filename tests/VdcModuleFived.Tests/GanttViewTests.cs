@@ -13,7 +13,7 @@ namespace VdcModuleFived.Tests
 {
     public class GanttViewTests
     {
-        private static MainForm StartWithSchedule()
+        internal static MainForm StartWithSchedule()
         {
             var host = Ui.StartHost();
             new ImportFactoryMsProject().Import(TestFiles.MsProject(false, ImportTests.Tasks), "", null);
@@ -48,7 +48,7 @@ namespace VdcModuleFived.Tests
             tree.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item).PerformClick();
         }
 
-        private static Color MarkerPixel(SchedulerControl scheduler, int x)
+        internal static Color MarkerPixel(SchedulerControl scheduler, int x)
         {
             using (var bitmap = new Bitmap(scheduler.Width, scheduler.Height))
             {
