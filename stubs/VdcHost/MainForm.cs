@@ -46,6 +46,7 @@ namespace VdcHost
                 ReadOnly = true,
                 AllowUserToAddRows = false,
                 RowHeadersVisible = false,
+                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
                 DataSource = _groups
             };
             GroupsList.CellFormatting += GroupsList_CellFormatting;

@@ -125,6 +125,7 @@ namespace VdcModuleFived.Tests
                 var tree = Ui.Find<DevExpress.XtraScheduler.UI.ResourcesTree>(host.FiveDControl);
                 Assert.Equal(task.Name, tree.Rows[0].Cells[1].Value);
                 var storage = (DevExpress.XtraScheduler.SchedulerStorage)Ui.Field(host.FiveDControl, "schedulerStorage1");
+                Assert.Equal(task.Id, storage.Resources.Items.Single().Id);
                 Assert.Equal(task.Id, storage.Appointments.Items.Single().ResourceId);
                 Assert.Equal(2, host.CostsGraph.zedGraphControlMain.GraphPane.CurveList[0].Points.Count);
             });
