@@ -500,43 +500,41 @@ namespace VdcModuleFived
 
         #region Row change events
 
-        public class TaskRowChangeEvent : EventArgs
+        public class RowChangeEvent<TRow> : EventArgs where TRow : DataRow
+        {
+            public RowChangeEvent(TRow row, DataRowAction action)
+            {
+                Row = row;
+                Action = action;
+            }
+
+            public TRow Row { get; private set; }
+
+            public DataRowAction Action { get; private set; }
+        }
+
+        public class TaskRowChangeEvent : RowChangeEvent<TaskRow>
         {
             public TaskRowChangeEvent(TaskRow row, DataRowAction action)
+                : base(row, action)
             {
-                Row = row;
-                Action = action;
             }
-
-            public TaskRow Row { get; private set; }
-
-            public DataRowAction Action { get; private set; }
         }
 
-        public class ActivityTimelineRowChangeEvent : EventArgs
+        public class ActivityTimelineRowChangeEvent : RowChangeEvent<ActivityTimelineRow>
         {
             public ActivityTimelineRowChangeEvent(ActivityTimelineRow row, DataRowAction action)
+                : base(row, action)
             {
-                Row = row;
-                Action = action;
             }
-
-            public ActivityTimelineRow Row { get; private set; }
-
-            public DataRowAction Action { get; private set; }
         }
 
-        public class CostFieldsRowChangeEvent : EventArgs
+        public class CostFieldsRowChangeEvent : RowChangeEvent<CostFieldsRow>
         {
             public CostFieldsRowChangeEvent(CostFieldsRow row, DataRowAction action)
+                : base(row, action)
             {
-                Row = row;
-                Action = action;
             }
-
-            public CostFieldsRow Row { get; private set; }
-
-            public DataRowAction Action { get; private set; }
         }
 
         #endregion

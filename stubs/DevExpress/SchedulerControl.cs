@@ -18,8 +18,7 @@ namespace DevExpress.XtraScheduler
     {
         None,
         TimeScaleHeader,
-        Cell,
-        AppointmentContent
+        Cell
     }
 
     public class SchedulerViewBase
@@ -361,7 +360,7 @@ namespace DevExpress.XtraScheduler
             {
                 foreach (var cell in GetCells(scales[row], row))
                 {
-                    var args = new CustomDrawObjectEventArgs(cell, cell.Bounds, e.Graphics);
+                    var args = new CustomDrawObjectEventArgs(cell);
                     if (CustomDrawTimeCell != null)
                         CustomDrawTimeCell(this, args);
                     if (args.Handled)

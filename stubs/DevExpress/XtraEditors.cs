@@ -224,16 +224,6 @@ namespace DevExpress.XtraEditors.Controls
             _items = items;
         }
 
-        public int Count
-        {
-            get { return _items.Count; }
-        }
-
-        public CheckedListBoxItem this[int index]
-        {
-            get { return (CheckedListBoxItem)_items[index]; }
-        }
-
         public int Add(object value, string description)
         {
             return _items.Add(new CheckedListBoxItem(value, description));

@@ -548,14 +548,6 @@ namespace DevExpress.XtraScheduler
 
     public class AppointmentOperationEventArgs : EventArgs
     {
-        public AppointmentOperationEventArgs(Appointment appointment)
-        {
-            Appointment = appointment;
-        }
-
-        public Appointment Appointment { get; private set; }
-
-        public bool Allow { get; set; }
     }
 
     public delegate void AppointmentOperationEventHandler(object sender, AppointmentOperationEventArgs e);
@@ -579,18 +571,12 @@ namespace DevExpress.XtraScheduler
     /// </summary>
     public class CustomDrawObjectEventArgs : EventArgs
     {
-        public CustomDrawObjectEventArgs(object objectInfo, Rectangle bounds, Graphics graphics)
+        public CustomDrawObjectEventArgs(object objectInfo)
         {
             ObjectInfo = objectInfo;
-            Bounds = bounds;
-            Graphics = graphics;
         }
 
         public object ObjectInfo { get; private set; }
-
-        public Rectangle Bounds { get; private set; }
-
-        public Graphics Graphics { get; private set; }
 
         public bool Handled { get; set; }
     }

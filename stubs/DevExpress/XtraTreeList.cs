@@ -48,16 +48,13 @@ namespace DevExpress.XtraTreeList
 
     public class CellValueChangedEventArgs
     {
-        public CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value)
+        public CellValueChangedEventArgs(TreeListColumn column, object value)
         {
             Column = column;
-            Node = node;
             Value = value;
         }
 
         public TreeListColumn Column { get; private set; }
-
-        public TreeListNode Node { get; private set; }
 
         public object Value { get; private set; }
     }

@@ -46,7 +46,6 @@ namespace VdcCommon
 
     public interface IVdcImportFactory
     {
-        string Id { get; }
         string Description { get; }
         List<string> Extensions { get; }
         IVdcImport CreateNewImport();

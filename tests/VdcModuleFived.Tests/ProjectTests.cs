@@ -115,8 +115,9 @@ namespace VdcModuleFived.Tests
                 var events = new ScheduleDataSet().ScheduleEvent;
                 using (var form = new SelectUpdateForm(events))
                 {
-                    Assert.Same(events.Columns["Id"], form.checkedListBoxControlColumns.Items[0].Value);
-                    Assert.Equal("Id", form.checkedListBoxControlColumns.Items[0].Description);
+                    var item = (DevExpress.XtraEditors.Controls.CheckedListBoxItem)((CheckedListBox)form.checkedListBoxControlColumns).Items.Cast<object>().Single();
+                    Assert.Same(events.Columns["Id"], item.Value);
+                    Assert.Equal("Id", item.ToString());
                     using (Ui.Answer("Cancel"))
                         Assert.Equal(DialogResult.Cancel, form.ShowDialog());
                 }
