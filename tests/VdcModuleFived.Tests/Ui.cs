@@ -16,6 +16,7 @@ namespace VdcModuleFived.Tests
     public static class Ui
     {
         private static readonly Control Marshal = StartUiThread();
+        private static Exception _loopError;
 
         private static Control StartUiThread()
         {
@@ -23,6 +24,8 @@ namespace VdcModuleFived.Tests
             var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
             {
+                // An error in the message loop fails the test instead of opening a dialog.
+                Application.ThreadException += (sender, e) => _loopError = e.Exception;
                 control = new Control();
                 control.CreateControl();
                 ready.Set();
@@ -49,6 +52,8 @@ namespace VdcModuleFived.Tests
                     error = e;
                 }
             });
+            error = error ?? _loopError;
+            _loopError = null;
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -69,7 +74,7 @@ namespace VdcModuleFived.Tests
 
         /// <summary>
         /// Until disposed, answers each dialog that opens: types fileName into it when given, then
-        /// clicks the button with that caption. Count says how many it answered.
+        /// clicks the button with that caption. Count says how many dialogs it answered.
         /// </summary>
         public sealed class Answers : IDisposable
         {
@@ -77,16 +82,21 @@ namespace VdcModuleFived.Tests
 
             public Answers(string button, string fileName)
             {
-                var answered = Application.OpenForms.Cast<Form>().ToList();
+                var known = Application.OpenForms.Cast<Form>().ToList();
+                var answered = new System.Collections.Generic.List<Form>();
                 _timer.Tick += (sender, e) =>
                 {
-                    var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !answered.Contains(f) && f.Visible);
+                    var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !known.Contains(f) && f.Visible);
                     var target = dialog == null ? null : All(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
                     if (target == null)
                         return;
-                    answered.Add(dialog);
-                    Count++;
-                    Texts.Add(dialog.Text);
+                    // A dialog still open at the next tick is clicked again.
+                    if (!answered.Contains(dialog))
+                    {
+                        answered.Add(dialog);
+                        Count++;
+                        Texts.Add(dialog.Text);
+                    }
                     if (fileName != null)
                         All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = fileName;
                     target.PerformClick();
