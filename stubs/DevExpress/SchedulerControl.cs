@@ -211,7 +211,7 @@ namespace DevExpress.XtraScheduler
             }
         }
 
-        private List<TimeScale> ShownScales
+        internal List<TimeScale> ShownScales
         {
             get
             {
@@ -332,7 +332,7 @@ namespace DevExpress.XtraScheduler
             return _storage == null ? new List<ResourceTreeData>() : ResourceTreeData.Flatten(ResourceTreeData.Build(_storage.Resources.Items));
         }
 
-        internal IEnumerable<Tuple<Appointment, Rectangle>> GetBars()
+        internal IEnumerable<Tuple<Appointment, Rectangle, Resource>> GetBars()
         {
             if (_storage == null)
                 yield break;
@@ -345,7 +345,7 @@ namespace DevExpress.XtraScheduler
                     continue;
                 int x = GetX(appointment.Start);
                 int y = HeaderHeight + row * RowHeight + (RowHeight - height) / 2;
-                yield return Tuple.Create(appointment, new Rectangle(x, y, Math.Max(1, GetX(appointment.End) - x), height));
+                yield return Tuple.Create(appointment, new Rectangle(x, y, Math.Max(1, GetX(appointment.End) - x), height), rows[row].Resource);
             }
         }
 
@@ -374,13 +374,11 @@ namespace DevExpress.XtraScheduler
             using (var back = new SolidBrush(appearance.BackColor))
             using (var border = new Pen(appearance.BorderColor))
             {
-                var rows = GetRows();
                 foreach (var bar in GetBars())
                 {
                     e.Graphics.FillRectangle(back, bar.Item2);
                     e.Graphics.DrawRectangle(border, bar.Item2);
-                    var row = rows.First(r => Equals(r.Resource.Id, bar.Item1.ResourceId));
-                    TextRenderer.DrawText(e.Graphics, row.Resource.Caption, Font, bar.Item2, ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+                    TextRenderer.DrawText(e.Graphics, bar.Item3.Caption, Font, bar.Item2, ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
                 }
             }
             base.OnPaint(e);
@@ -504,7 +502,7 @@ namespace DevExpress.XtraScheduler.Drawing
         /// </summary>
         public SchedulerHitInfo CalcHitInfo(Point pt, bool layoutOnly)
         {
-            var scales = _control.GanttView.Scales.Where((s, i) => s.Enabled && i <= _control.CurrentScaleIndex).ToList();
+            var scales = _control.ShownScales;
             if (pt.Y >= 0 && pt.Y < _control.HeaderHeight && scales.Count > 0)
             {
                 int row = pt.Y / SchedulerControl.HeaderRowHeight;
