@@ -1,7 +1,8 @@
 // Stand-in for DevExpress.XtraScheduler.SchedulerControl in its Gantt view: a header of time cells
 // (one row per enabled scale down to the zoom level, CustomDrawTimeCell raised for each cell),
-// one bar per appointment on its resource's row, hit testing, zoom out and go-to, the right-click
-// popup menu and the double-click that asks for the appointment form.
+// one bar per appointment on its resource's row, hit testing, zoom out and go-to, a horizontal
+// scroll bar that moves Start by cells of the zoom level over the appointments and the range
+// shown, the right-click popup menu and the double-click that asks for the appointment form.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -119,6 +120,8 @@ namespace DevExpress.XtraScheduler
 
         private readonly SchedulerViewRepository _views;
         private readonly SchedulerOptionsCustomization _optionsCustomization = new SchedulerOptionsCustomization();
+        private readonly HScrollBar _scrollBar = new HScrollBar { Dock = DockStyle.Bottom };
+        private DateTime _scrollOrigin;
         private SchedulerStorage _storage;
         private DateTime _start = DateTime.Today;
         private int _updateCount;
@@ -129,6 +132,8 @@ namespace DevExpress.XtraScheduler
             ScaleIndex = -1;
             DoubleBuffered = true;
             BackColor = Color.White;
+            _scrollBar.Scroll += ScrollBar_Scroll;
+            Controls.Add(_scrollBar);
         }
 
         public SchedulerViewType ActiveViewType { get; set; }
@@ -235,7 +240,7 @@ namespace DevExpress.XtraScheduler
             if (_updateCount > 0)
                 _updateCount--;
             if (_updateCount == 0)
-                Invalidate();
+                Redraw();
         }
 
         private void Storage_Changed(object sender, EventArgs e)
@@ -243,12 +248,12 @@ namespace DevExpress.XtraScheduler
             if (DataChanged != null)
                 DataChanged(this, EventArgs.Empty);
             if (_updateCount == 0)
-                Invalidate();
+                Redraw();
         }
 
         internal void OnVisibleIntervalChanged()
         {
-            Invalidate();
+            Redraw();
             if (VisibleIntervalChanged != null)
                 VisibleIntervalChanged(this, EventArgs.Empty);
         }
@@ -347,6 +352,52 @@ namespace DevExpress.XtraScheduler
                 int y = HeaderHeight + row * RowHeight + (RowHeight - height) / 2;
                 yield return Tuple.Create(appointment, new Rectangle(x, y, Math.Max(1, GetX(appointment.End) - x), height), rows[row].Resource);
             }
+        }
+
+        private void Redraw()
+        {
+            UpdateScrollBar();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// One scroll bar step per zoom level cell, from the cell of the first appointment or of
+        /// Start, whichever is earlier, to the last appointment's end or a page of whole cells
+        /// after Start, whichever is later.
+        /// </summary>
+        private void UpdateScrollBar()
+        {
+            var scale = ShownScales.LastOrDefault();
+            if (scale == null)
+                return;
+            int page = Math.Max(1, Width / CellWidth);
+            var end = _start;
+            for (int i = 0; i < page; i++)
+                end = scale.GetNextDate(end);
+            var appointments = _storage == null ? new List<Appointment>() : _storage.Appointments.Items;
+            _scrollOrigin = scale.Floor(appointments.Select(a => a.Start).Concat(new[] { _start }).Min());
+            end = appointments.Select(a => a.End).Concat(new[] { end }).Max();
+            int cells = 0, value = 0;
+            for (var date = _scrollOrigin; date < end; date = scale.GetNextDate(date), cells++)
+                if (date <= _start)
+                    value = cells;
+            _scrollBar.Maximum = Math.Max(0, cells - 1);
+            _scrollBar.LargeChange = page;
+            _scrollBar.Value = Math.Min(value, _scrollBar.Maximum);
+        }
+
+        private void ScrollBar_Scroll(object sender, ScrollEventArgs e)
+        {
+            var start = _scrollOrigin;
+            for (int i = 0; i < e.NewValue; i++)
+                start = ShownScales.Last().GetNextDate(start);
+            if (start == _start)
+                return;
+            // The scroll bar keeps its range while the user moves it.
+            _start = start;
+            Invalidate();
+            if (VisibleIntervalChanged != null)
+                VisibleIntervalChanged(this, EventArgs.Empty);
         }
 
         #endregion
