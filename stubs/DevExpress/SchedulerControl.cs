@@ -371,9 +371,7 @@ namespace DevExpress.XtraScheduler
             if (scale == null)
                 return;
             int page = Math.Max(1, Width / CellWidth);
-            var end = _start;
-            for (int i = 0; i < page; i++)
-                end = scale.GetNextDate(end);
+            var end = AddCells(scale, _start, page);
             var appointments = _storage == null ? new List<Appointment>() : _storage.Appointments.Items;
             _scrollOrigin = scale.Floor(appointments.Select(a => a.Start).Concat(new[] { _start }).Min());
             end = appointments.Select(a => a.End).Concat(new[] { end }).Max();
@@ -386,11 +384,16 @@ namespace DevExpress.XtraScheduler
             _scrollBar.Value = Math.Min(value, _scrollBar.Maximum);
         }
 
+        private static DateTime AddCells(TimeScale scale, DateTime date, int count)
+        {
+            for (int i = 0; i < count; i++)
+                date = scale.GetNextDate(date);
+            return date;
+        }
+
         private void ScrollBar_Scroll(object sender, ScrollEventArgs e)
         {
-            var start = _scrollOrigin;
-            for (int i = 0; i < e.NewValue; i++)
-                start = ShownScales.Last().GetNextDate(start);
+            var start = AddCells(ShownScales.Last(), _scrollOrigin, e.NewValue);
             if (start == _start)
                 return;
             // The scroll bar keeps its range while the user moves it.
