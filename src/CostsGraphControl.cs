@@ -125,6 +125,7 @@ namespace VdcModuleFived
             zedGraphControlMain.GraphPane.Title.Text = costeToDisplay;
             zedGraphControlMain.GraphPane.Chart.Fill = new Fill(Color.Beige);
             zedGraphControlMain.GraphPane.GraphObjList.Clear();
+            var selectedDateShown = zedGraphControlMain.GraphPane.CurveList["Selected date"] != null;
             zedGraphControlMain.GraphPane.CurveList.Clear();
             zedGraphControlMain.GraphPane.XAxis.Type = AxisType.Date;
             zedGraphControlMain.GraphPane.XAxis.Title.Text = "Date";
@@ -148,10 +149,10 @@ namespace VdcModuleFived
             {
                 zedGraphControlMain.GraphPane.XAxis.Scale.Min = orderedCosts.Keys.First().ToOADate();
                 zedGraphControlMain.GraphPane.XAxis.Scale.Max = orderedCosts.Keys.Last().ToOADate();
-                // The Y range is taken from the first and last values, which fits cumulative data
-                // that grows over time. AxisChange below may rescale it.
-                zedGraphControlMain.GraphPane.YAxis.Scale.Min = Convert.ToDouble(orderedCosts[orderedCosts.Keys.First()]);
-                zedGraphControlMain.GraphPane.YAxis.Scale.Max = Convert.ToDouble(orderedCosts[orderedCosts.Keys.Last()]);
+                // The Y range runs from the lowest to the highest value, so daily values that fall
+                // again are not cut off.
+                zedGraphControlMain.GraphPane.YAxis.Scale.Min = Convert.ToDouble(orderedCosts.Values.Min());
+                zedGraphControlMain.GraphPane.YAxis.Scale.Max = Convert.ToDouble(orderedCosts.Values.Max());
             }
             LineItem curve = zedGraphControlMain.GraphPane.AddCurve(costeToDisplay, CurPts, Color.Red, SymbolType.Circle);
             curve.Line.Fill = new Fill(Color.Brown, Color.BurlyWood);
@@ -164,6 +165,9 @@ namespace VdcModuleFived
             zedGraphControlMain.SetAutoScrollMargin(0, 0);    // Force the SetScrollRangeFromData method to recalculate the ScrollMin and Max values.
             zedGraphControlMain.SetScrollRangeFromData();     // Calculate the min and max scroll range
             zedGraphControlMain.GraphPane.AxisChange();
+            // A selected date shown before the update is drawn again on the new scale.
+            if (selectedDateShown)
+                updateSelectedTimePosition();
             zedGraphControlMain.Invalidate();
         }
 

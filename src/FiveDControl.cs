@@ -183,12 +183,16 @@ namespace VdcModuleFived
         {
             var existingFivedNode = VdcProject.Instance.Store[storeIndex] as FiveDViewModel;
             // Takes over the stored node's schedule before rebinding the storage. The store slot
-            // is then overwritten with this control's view model.
+            // is then overwritten with this control's view model, or dropped when the store
+            // already holds it.
             ViewModel.Schedule = existingFivedNode.Schedule;
             UpdateCustomCostColumnVisibility();
             this.schedulerStorage1.Appointments.DataSource = ViewModel.Schedule;
             this.schedulerStorage1.Resources.DataSource = ViewModel.Schedule;
-            VdcProject.Instance.Store[storeIndex] = ViewModel;
+            if (VdcProject.Instance.Store.Contains(ViewModel))
+                VdcProject.Instance.Store.RemoveAt(storeIndex);
+            else
+                VdcProject.Instance.Store[storeIndex] = ViewModel;
 
             if (OnScheduleViewModelChanged != null) 
                 OnScheduleViewModelChanged();
@@ -367,7 +371,7 @@ namespace VdcModuleFived
                 var unit = Convert.ToInt32(interval.Duration.TotalSeconds / viewInfo.Bounds.Width);
                 var offset = e.X - viewInfo.Bounds.X;
                 ViewModel.SelectedTime = interval.Start.AddSeconds(unit * offset);
-                this.Text = this.Text + ": " + interval.ToString();
+                this.Text = interval.ToString();
             }
         }
 
@@ -695,8 +699,8 @@ namespace VdcModuleFived
             else
             {
                 var tl = resourcesTree1.Selection;
-                // Collects every descendant of the selected nodes. Only the selected nodes
-                // themselves are removed below.
+                // Collects every descendant of the selected nodes; they are removed below with
+                // the selected nodes, each row once.
                 ArrayList selectedNodes = new ArrayList();
                 foreach (object o in tl)
                 {
@@ -707,10 +711,11 @@ namespace VdcModuleFived
                 }
 
                 List<DataRow> list = new List<DataRow>();
-                foreach (TreeListNode node in tl)
+                foreach (TreeListNode node in tl.Cast<TreeListNode>().Concat(selectedNodes.Cast<TreeListNode>()))
                 {
                     Resource resource = (this.resourcesTree1.GetDataRecordByNode(node) as ResourceTreeData).Resource;
-                    list.Add(((DataRowView)resource.GetRow(this.schedulerStorage1)).Row);
+                    DataRow row = ((DataRowView)resource.GetRow(this.schedulerStorage1)).Row;
+                    if (!list.Contains(row)) list.Add(row);
                 }
                 // Rows are removed in reverse order of collection.
                 for (var i = list.Count -1; i >= 0; i--) {

@@ -41,7 +41,11 @@ namespace VdcModuleFived
             {
                 // A null parent is ignored and the previous parent is kept.
                 if (value == null) return;
+                if (fiveDControlParent != null)
+                    fiveDControlParent.ViewModel.CostAtSelectedTimeNotify.PropertyChanged -= CostAtSelectedTimeNotify_RaisePropertyChanged;
                 fiveDControlParent = value;
+                dateEdit1.DataBindings.Clear();
+                checkButtonPlay.DataBindings.Clear();
                 dateEdit1.DataBindings.Add("EditValue", fiveDControlParent.ViewModel, "SelectedTime");
                 checkButtonPlay.DataBindings.Add("Checked", this, "Playing", false, DataSourceUpdateMode.OnPropertyChanged);
                 // The timer runs only while Playing is true, so the play button starts and stops

@@ -75,7 +75,7 @@ namespace VdcModuleFived
 
 		private void updateTransitionStates()
 		{
-			foreach (ScheduleDataSet.TaskRow r in _schedule.Task)
+			foreach (ScheduleDataSet.TaskRow r in Schedule.Task)
 			{
 				switch (r.Transition)
 				{
@@ -433,7 +433,7 @@ namespace VdcModuleFived
 							if (visibilityStateHelper.taskactrow.actrow.EndDate < this.selectedTime.Value &&  visibilityStateHelper.taskactrow.actrow.EndDate >= latestEnd)
 							{
 								latestEnd = visibilityStateHelper.taskactrow.actrow.EndDate;
-								if (workingVisibilityHelper==null||visibilityStateHelper.state < workingVisibilityHelper.state)
+								if (workingVisibilityHelper==null||workingVisibilityHelper.taskactrow.actrow.EndDate < latestEnd||visibilityStateHelper.state < workingVisibilityHelper.state)
 								{
 								workingVisibilityHelper = visibilityStateHelper;
 								}
@@ -623,7 +623,7 @@ namespace VdcModuleFived
 							if (visibilityStateHelper.taskactrow.actrow.EndDate < this.selectedTime.Value && visibilityStateHelper.taskactrow.actrow.EndDate >= latestEnd)
 							{
 								latestEnd = visibilityStateHelper.taskactrow.actrow.EndDate;
-								if (workingVisibilityHelper == null || visibilityStateHelper.state < workingVisibilityHelper.state)
+								if (workingVisibilityHelper == null || workingVisibilityHelper.taskactrow.actrow.EndDate < latestEnd || visibilityStateHelper.state < workingVisibilityHelper.state)
 								{
 									workingVisibilityHelper = visibilityStateHelper;
 								}
@@ -762,7 +762,7 @@ namespace VdcModuleFived
 		{
 			if(OnScheduleDataSetLoading!=null)
 			OnScheduleDataSetLoading();
-			_schedule.Clear();
+			Schedule = new ScheduleDataSet();
 			_schedule.DataSetName = name;
 			if (OnScheduleDataSetLoaded!=null)
 			OnScheduleDataSetLoaded();

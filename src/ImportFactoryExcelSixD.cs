@@ -43,14 +43,17 @@ namespace VdcModuleFived
             bool isCompatible = false;
             try
             {
-                IExcelDataReader excelReader;
-                excelReader = ExcelReaderFactory.CreateOpenXmlReader(System.IO.File.OpenRead(Filename));
-                excelReader.IsFirstRowAsColumnNames = true;
-                DataSet result = excelReader.AsDataSet();
-                if (result.Tables.Contains("6D Attributes"))
-                    isCompatible = true;
+                using (var stream = System.IO.File.OpenRead(Filename))
+                {
+                    IExcelDataReader excelReader;
+                    excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
+                    excelReader.IsFirstRowAsColumnNames = true;
+                    DataSet result = excelReader.AsDataSet();
+                    if (result.Tables.Contains("6D Attributes"))
+                        isCompatible = true;
 
-                excelReader.Close();
+                    excelReader.Close();
+                }
             }
             catch (Exception)
             {

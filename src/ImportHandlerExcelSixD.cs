@@ -26,23 +26,32 @@ namespace VdcModuleFived
         public static void ImportDataFromExcel(string filename)
         {
             IExcelDataReader excelReader;
-            excelReader = ExcelReaderFactory.CreateOpenXmlReader(File.OpenRead(filename));
-            excelReader.IsFirstRowAsColumnNames = true;
-            DataSet result = excelReader.AsDataSet();
+            using (var stream = File.OpenRead(filename))
+            {
+                excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
+                excelReader.IsFirstRowAsColumnNames = true;
+                DataSet result = excelReader.AsDataSet();
 
-            // Updates are batched between BeginUpdate and EndUpdate so listeners react once, after
-            // all rows are written.
-            ViewModel.BeginUpdate();
-            //Give the current loaded rows, the empty value.
-            ClearCurrentCustomCostsRows();
-            //Create or update your ExcelMapColumns with the file specified by the user.
-            string[] ExcelColumnsMap = { "Unique ID", "ID", "Name", "CustomCostA", "CustomCostB", "CustomCostC", "CustomCostD", "CustomCostE" };
-            ClearAndAddCostFields(result, ExcelColumnsMap);
-            #region Update Excel Values
-            AddCustomCostRows(result, ExcelColumnsMap);
-            ViewModel.EndUpdate();
-            #endregion
-            excelReader.Close();
+                // Updates are batched between BeginUpdate and EndUpdate so listeners react once,
+                // after all rows are written or the import fails.
+                ViewModel.BeginUpdate();
+                try
+                {
+                    //Give the current loaded rows, the empty value.
+                    ClearCurrentCustomCostsRows();
+                    //Create or update your ExcelMapColumns with the file specified by the user.
+                    string[] ExcelColumnsMap = { "Unique ID", "ID", "Name", "CustomCostA", "CustomCostB", "CustomCostC", "CustomCostD", "CustomCostE" };
+                    ClearAndAddCostFields(result, ExcelColumnsMap);
+                    #region Update Excel Values
+                    AddCustomCostRows(result, ExcelColumnsMap);
+                    #endregion
+                }
+                finally
+                {
+                    ViewModel.EndUpdate();
+                }
+                excelReader.Close();
+            }
         }
 
         /// <summary>
@@ -83,6 +92,9 @@ namespace VdcModuleFived
 
         private static void AddCustomCostRows(System.Data.DataSet result, string[] ExcelColumnsMap)
         {
+            if (result.Tables.Count == 0)
+                return;
+
             //Loop all tasks, so we can either add a value in the row or the col. so the cost is not table dependent, its tasks dependent.
             foreach (System.Data.DataRow r in result.Tables[0].Rows)
             {

@@ -36,14 +36,19 @@ namespace VdcModuleFived
         public static void ImportDataFromMsProject(string filename)
         {
             ViewModel.RaiseOnScheduleDataSetLoading();
-            XmlDocument doc = new XmlDocument();
-            doc.XmlResolver = null;
-            doc.Load(filename);
-            
-            
-            AddMsProjectNode(doc, filename);
-           
-            ViewModel.RaiseOnScheduleDataSetLoaded();
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.XmlResolver = null;
+                doc.Load(filename);
+
+
+                AddMsProjectNode(doc, filename);
+            }
+            finally
+            {
+                ViewModel.RaiseOnScheduleDataSetLoaded();
+            }
         }
        
         /// <summary>
@@ -93,228 +98,232 @@ namespace VdcModuleFived
 
         /// <summary>
         /// Data loading is suspended and the view is unbound before rows change; both are restored
-        /// after the loop, and then the row-changed handlers are called once.
+        /// after the loop, also when it fails, and then the row-changed handlers are called once.
         /// </summary>
         private static void AddMsProjectNode(XmlDocument doc, string filename)
         {
             ViewModel.Schedule.Task.BeginLoadData();
             ViewModel.UnbindFromSchedule();
-
-            XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
-            nsmgr.AddNamespace("ms", "http://schemas.microsoft.com/project");
-
-            XmlElement root = doc.DocumentElement;
-
-            string projectTitle = Path.GetFileNameWithoutExtension(filename);
-            // A non-empty Subject element overrides the title taken from the file name.
-            XmlNode projectTitleNode = root.SelectSingleNode("ms:Subject", nsmgr);
-            if (projectTitleNode != null)
+            try
             {
-                if (projectTitleNode.InnerText != null && projectTitleNode.InnerText != string.Empty)
-                {
-                    projectTitle = projectTitleNode.InnerText;
-                }
-            }
-            string groupFieldID = "";
 
-            // Only the first extended attribute whose alias is vdcgroup, in any letter case, is
-            // used, and the user is asked once whether to import its values.
-            var atNodes = root.SelectNodes("/ms:Project/ms:ExtendedAttributes/*", nsmgr);
-            bool importGroup = false;
-            foreach (XmlNode item in atNodes)
-            {
-                var alias = item.SelectSingleNode("ms:Alias", nsmgr);
-                if (alias != null)
+                XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
+                nsmgr.AddNamespace("ms", "http://schemas.microsoft.com/project");
+
+                XmlElement root = doc.DocumentElement;
+
+                string projectTitle = Path.GetFileNameWithoutExtension(filename);
+                // A non-empty Subject element overrides the title taken from the file name.
+                XmlNode projectTitleNode = root.SelectSingleNode("ms:Subject", nsmgr);
+                if (projectTitleNode != null)
                 {
-                    if (alias.InnerText.ToLower() == "vdcgroup")
+                    if (projectTitleNode.InnerText != null && projectTitleNode.InnerText != string.Empty)
                     {
-                        groupFieldID = item.SelectSingleNode("ms:FieldID", nsmgr).InnerText;
-
-                        if (System.Windows.Forms.MessageBox.Show("VdcGroup has been specified in the MS Project file. Do you want to want to import the VdcGroup values? This will replace the values in your VDC Explorer project.", "Import group mappings", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Yes)
-                        {
-                            importGroup = true;
-                            break;
-                        }
-                        else
-                        {                            
-                            break;
-                        }                        
+                        projectTitle = projectTitleNode.InnerText;
                     }
                 }
+                string groupFieldID = "";
 
-            }
-
-            // Tasks are read in document order, which is what lets a parent outline number be in
-            // levelMap before its children.
-            XmlNodeList taskDataNodes = root.SelectNodes("/ms:Project/ms:Tasks/*", nsmgr);
-            // Maps an outline number such as 1.2 to the task UID, so that a child can look up its
-            // parent.
-            Dictionary<string, long> levelMap = new Dictionary<string, long>();
-// import MS project values
-            foreach (var item in taskDataNodes)
-            {
-                if (item is XmlElement)
+                // Only the first extended attribute whose alias is vdcgroup, in any letter case, is
+                // used, and the user is asked once whether to import its values.
+                var atNodes = root.SelectNodes("/ms:Project/ms:ExtendedAttributes/*", nsmgr);
+                bool importGroup = false;
+                foreach (XmlNode item in atNodes)
                 {
-                    XmlElement node = (XmlElement)item;
-
-                    ScheduleDataSet.TaskRow newOrExistingTask = null;
-                    ScheduleDataSet.ActivityTimelineRow act = null;
-
-                    XmlNode outlineNumberNode = node.SelectSingleNode("ms:OutlineNumber", nsmgr);
-
-                    if (outlineNumberNode != null)
+                    var alias = item.SelectSingleNode("ms:Alias", nsmgr);
+                    if (alias != null)
                     {
-                        // Outline number 0 is the project summary task and never becomes a row.
-                        if (outlineNumberNode.InnerText != "0")
+                        if (alias.InnerText.ToLower() == "vdcgroup")
                         {
-                            XmlNode nameNode = node.SelectSingleNode("ms:Name", nsmgr);
+                            groupFieldID = item.SelectSingleNode("ms:FieldID", nsmgr).InnerText;
 
-                            if (nameNode != null && nameNode.InnerText != "")
+                            if (System.Windows.Forms.MessageBox.Show("VdcGroup has been specified in the MS Project file. Do you want to want to import the VdcGroup values? This will replace the values in your VDC Explorer project.", "Import group mappings", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Yes)
                             {
-                                // Every named task must have a numeric UID; if it is missing or
-                                // not a number, an exception ends the import part-way, while
-                                // loading is still suspended.
-                                long UID = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
-                                ScheduleDataSet.TaskRow existingTask = getExistingTask(UID);
+                                importGroup = true;
+                                break;
+                            }
+                            else
+                            {                            
+                                break;
+                            }                        
+                        }
+                    }
 
-                                if (existingTask == null)
-                                {
-                                    newOrExistingTask = ViewModel.Schedule.Task.NewTaskRow();
-                                    newOrExistingTask.Name = nameNode.InnerText;
-                                    newOrExistingTask.TransitionEnum = TransitionHandler.Transition.AddHighlight;
-                                }
-                                else
-                                {
-                                    newOrExistingTask = existingTask;
-                                    newOrExistingTask.Name = nameNode.InnerText;
-                                }
+                }
 
-                                // For example, 1.2.3 gives 1.2 as its parent key, and a top-level
-                                // task such as 4 gives an empty key.
-                                string outlineNumber = outlineNumberNode.InnerText;
-                                string[] desc = outlineNumber.Split('.');
+                // Tasks are read in document order, which is what lets a parent outline number be in
+                // levelMap before its children.
+                XmlNodeList taskDataNodes = root.SelectNodes("/ms:Project/ms:Tasks/*", nsmgr);
+                // Maps an outline number such as 1.2 to the task UID, so that a child can look up its
+                // parent.
+                Dictionary<string, long> levelMap = new Dictionary<string, long>();
+// import MS project values
+                foreach (var item in taskDataNodes)
+                {
+                    if (item is XmlElement)
+                    {
+                        XmlElement node = (XmlElement)item;
 
-                                // find the parent by excluding last token after '.'
-                                // determined by Task.OutlineNumber
-                                string parentOutlineNumber = "";
-                                for (int j = 0; j < desc.Length - 1; j++)
-                                {
-                                    string sep = ".";
-                                    if (j == desc.Length - 2) sep = "";
-                                    parentOutlineNumber += desc[j] + sep;
-                                }
+                        ScheduleDataSet.TaskRow newOrExistingTask = null;
+                        ScheduleDataSet.ActivityTimelineRow act = null;
 
-                                // A task whose parent outline number was not seen becomes a root
-                                // with ParentId 0; a repeated outline number throws in
-                                // levelMap.Add.
-                                if (desc.Length >= 2 && levelMap.ContainsKey(parentOutlineNumber))
-                                {
-                                    newOrExistingTask.Id = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
-                                    newOrExistingTask.ParentId = levelMap[parentOutlineNumber];
-                                    levelMap.Add(outlineNumber, newOrExistingTask.Id);
-                                }
-                                else
-                                {
-                                    newOrExistingTask.Id = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
-                                    newOrExistingTask.ParentId = 0;
-                                    levelMap.Add(outlineNumber, newOrExistingTask.Id);
-                                }
+                        XmlNode outlineNumberNode = node.SelectSingleNode("ms:OutlineNumber", nsmgr);
 
-                                if (!String.IsNullOrEmpty(groupFieldID))
+                        if (outlineNumberNode != null)
+                        {
+                            // Outline number 0 is the project summary task and never becomes a row.
+                            if (outlineNumberNode.InnerText != "0")
+                            {
+                                XmlNode nameNode = node.SelectSingleNode("ms:Name", nsmgr);
+
+                                if (nameNode != null && nameNode.InnerText != "")
                                 {
-                                    if (importGroup)
+                                    // Every named task must have a numeric UID; if it is missing or
+                                    // not a number, an exception ends the import part-way.
+                                    long UID = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
+                                    ScheduleDataSet.TaskRow existingTask = getExistingTask(UID);
+
+                                    if (existingTask == null)
                                     {
-                                        var extendedAtNodes = node.SelectNodes("ms:ExtendedAttribute", nsmgr);
-                                        foreach (XmlNode last in extendedAtNodes)
+                                        newOrExistingTask = ViewModel.Schedule.Task.NewTaskRow();
+                                        newOrExistingTask.Name = nameNode.InnerText;
+                                        newOrExistingTask.TransitionEnum = TransitionHandler.Transition.AddHighlight;
+                                    }
+                                    else
+                                    {
+                                        newOrExistingTask = existingTask;
+                                        newOrExistingTask.Name = nameNode.InnerText;
+                                    }
+
+                                    // For example, 1.2.3 gives 1.2 as its parent key, and a top-level
+                                    // task such as 4 gives an empty key.
+                                    string outlineNumber = outlineNumberNode.InnerText;
+                                    string[] desc = outlineNumber.Split('.');
+
+                                    // find the parent by excluding last token after '.'
+                                    // determined by Task.OutlineNumber
+                                    string parentOutlineNumber = "";
+                                    for (int j = 0; j < desc.Length - 1; j++)
+                                    {
+                                        string sep = ".";
+                                        if (j == desc.Length - 2) sep = "";
+                                        parentOutlineNumber += desc[j] + sep;
+                                    }
+
+                                    // A task whose parent outline number was not seen becomes a root
+                                    // with ParentId 0; a repeated outline number throws in
+                                    // levelMap.Add.
+                                    if (desc.Length >= 2 && levelMap.ContainsKey(parentOutlineNumber))
+                                    {
+                                        newOrExistingTask.Id = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
+                                        newOrExistingTask.ParentId = levelMap[parentOutlineNumber];
+                                        levelMap.Add(outlineNumber, newOrExistingTask.Id);
+                                    }
+                                    else
+                                    {
+                                        newOrExistingTask.Id = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
+                                        newOrExistingTask.ParentId = 0;
+                                        levelMap.Add(outlineNumber, newOrExistingTask.Id);
+                                    }
+
+                                    if (!String.IsNullOrEmpty(groupFieldID))
+                                    {
+                                        if (importGroup)
                                         {
-
-                                            var fieldIDNode = last.SelectSingleNode("ms:FieldID", nsmgr);
-
-                                            // The task attribute is matched by the FieldID
-                                            // declared for the vdcgroup alias, not by the alias
-                                            // itself.
-                                            if (fieldIDNode.InnerText == groupFieldID)  // it is "vdcgroup" which MUST match a FieldID
+                                            var extendedAtNodes = node.SelectNodes("ms:ExtendedAttribute", nsmgr);
+                                            foreach (XmlNode last in extendedAtNodes)
                                             {
-                                                newOrExistingTask.VmGroup = last.SelectSingleNode("ms:Value", nsmgr).InnerText;
+
+                                                var fieldIDNode = last.SelectSingleNode("ms:FieldID", nsmgr);
+
+                                                // The task attribute is matched by the FieldID
+                                                // declared for the vdcgroup alias, not by the alias
+                                                // itself.
+                                                if (fieldIDNode.InnerText == groupFieldID)  // it is "vdcgroup" which MUST match a FieldID
+                                                {
+                                                    newOrExistingTask.VmGroup = last.SelectSingleNode("ms:Value", nsmgr).InnerText;
+                                                }
+
                                             }
-
                                         }
                                     }
-                                }
                             
-                                XmlElement fixedCostNode = (XmlElement)node.SelectSingleNode("ms:FixedCost", nsmgr);
-                                if (fixedCostNode != null)
-                                {
-                                    // FixedCost is divided by 100, so 12500 becomes 125.0. Parsing
-                                    // uses the current culture.
-                                    newOrExistingTask.Cost = double.Parse(fixedCostNode.InnerText)/100;
-                                }
-
-                                newOrExistingTask.Source = "5dMsProject";
-
-                                if (existingTask == null)
-                                {
-                                    ViewModel.Schedule.Task.AddTaskRow(newOrExistingTask);
-                                    act = ViewModel.Schedule.ActivityTimeline.NewActivityTimelineRow();
-                                }
-                                else
-                                {
-                                    // An existing task reuses its own timeline row. It is assumed
-                                    // to have one, because act is written to right after this
-                                    // loop.
-                                    foreach (ScheduleDataSet.ActivityTimelineRow existingAct in ViewModel.Schedule.ActivityTimeline.Rows)
+                                    XmlElement fixedCostNode = (XmlElement)node.SelectSingleNode("ms:FixedCost", nsmgr);
+                                    if (fixedCostNode != null)
                                     {
-                                        if (existingAct.TaskId == newOrExistingTask.Id)
+                                        // FixedCost is divided by 100, so 12500 becomes 125.0. Parsing
+                                        // uses the invariant culture of the XML file.
+                                        newOrExistingTask.Cost = double.Parse(fixedCostNode.InnerText, System.Globalization.CultureInfo.InvariantCulture)/100;
+                                    }
+
+                                    newOrExistingTask.Source = "5dMsProject";
+
+                                    if (existingTask == null)
+                                    {
+                                        ViewModel.Schedule.Task.AddTaskRow(newOrExistingTask);
+                                        act = ViewModel.Schedule.ActivityTimeline.NewActivityTimelineRow();
+                                    }
+                                    else
+                                    {
+                                        // An existing task reuses its own timeline row. It is assumed
+                                        // to have one, because act is written to right after this
+                                        // loop.
+                                        foreach (ScheduleDataSet.ActivityTimelineRow existingAct in ViewModel.Schedule.ActivityTimeline.Rows)
                                         {
-                                            act = existingAct;
-                                            break;
+                                            if (existingAct.TaskId == newOrExistingTask.Id)
+                                            {
+                                                act = existingAct;
+                                                break;
+                                            }
                                         }
                                     }
-                                }
-                                act.TaskId = newOrExistingTask.Id;
-                                act.TaskRow = newOrExistingTask;
+                                    act.TaskId = newOrExistingTask.Id;
+                                    act.TaskRow = newOrExistingTask;
 
-                                if ((XmlElement)node.SelectSingleNode("ms:Start", nsmgr) != null)
-                                {
-                                    // The date keeps whatever time zone kind the XML text gives
-                                    // it.
-                                    act.StartDate = XmlConvert.ToDateTime(node.SelectSingleNode("ms:Start", nsmgr).InnerText, XmlDateTimeSerializationMode.RoundtripKind);
-                                }
-                                else
-                                {
+                                    if ((XmlElement)node.SelectSingleNode("ms:Start", nsmgr) != null)
+                                    {
+                                        // The date keeps whatever time zone kind the XML text gives
+                                        // it.
+                                        act.StartDate = XmlConvert.ToDateTime(node.SelectSingleNode("ms:Start", nsmgr).InnerText, XmlDateTimeSerializationMode.RoundtripKind);
+                                    }
+                                    else
+                                    {
 
-                                    // Missing dates default to now and to one day after now, so
-                                    // every imported activity gets a span.
-                                    act.StartDate = DateTime.Now;
-                                }
+                                        // Missing dates default to now and to one day after now, so
+                                        // every imported activity gets a span.
+                                        act.StartDate = DateTime.Now;
+                                    }
 
-                                if ((XmlElement)node.SelectSingleNode("ms:Finish", nsmgr) != null)
-                                {
-                                    act.EndDate = XmlConvert.ToDateTime(node.SelectSingleNode("ms:Finish", nsmgr).InnerText, XmlDateTimeSerializationMode.RoundtripKind);
-                                }
-                                else
-                                {
+                                    if ((XmlElement)node.SelectSingleNode("ms:Finish", nsmgr) != null)
+                                    {
+                                        act.EndDate = XmlConvert.ToDateTime(node.SelectSingleNode("ms:Finish", nsmgr).InnerText, XmlDateTimeSerializationMode.RoundtripKind);
+                                    }
+                                    else
+                                    {
                                     
-                                    act.EndDate = DateTime.Now.AddDays(1);
-                                }
+                                        act.EndDate = DateTime.Now.AddDays(1);
+                                    }
 
                                 
-                                if (existingTask == null)
-                                {
-                                    // Only new timeline rows are added; existing ones were changed
-                                    // in place.
-                                    ViewModel.Schedule.ActivityTimeline.AddActivityTimelineRow(act);
-                                }
+                                    if (existingTask == null)
+                                    {
+                                        // Only new timeline rows are added; existing ones were changed
+                                        // in place.
+                                        ViewModel.Schedule.ActivityTimeline.AddActivityTimelineRow(act);
+                                    }
                                
+                                }
                             }
                         }
                     }
                 }
+                ViewModel.Schedule.EnsureHaveCostColumn();
             }
-            ViewModel.Schedule.EnsureHaveCostColumn();
-
-            ViewModel.BindToSchedule();
-            ViewModel.Schedule.Task.EndLoadData();
+            finally
+            {
+                ViewModel.BindToSchedule();
+                ViewModel.Schedule.Task.EndLoadData();
+            }
             ViewModel.ActivityTimeline_ActivityTimelineRowChanged(null, null);
             ViewModel.Task_TaskRowChanged(null, null);         
         }

@@ -63,13 +63,14 @@ namespace VdcModuleFived
             {
                 foreach (var time in initStateBuilder[Explorable].GetActivityTimelineRows())
                 {
-                    // Replaces the stored task if rr starts before any one of the stored task's
-                    // timeline rows, not necessarily all of them.
-                    if (rr.StartDate < time.StartDate)
+                    // Keeps the stored task unless rr starts before every one of its timeline
+                    // rows.
+                    if (rr.StartDate >= time.StartDate)
                     {
-                        initStateBuilder[Explorable] = task;
+                        return;
                     }
                 }
+                initStateBuilder[Explorable] = task;
             }
 
         }

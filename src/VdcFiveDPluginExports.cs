@@ -153,14 +153,16 @@ namespace VdcModuleFived
 
         public void barButtonSaveTasksSchduleFiveD_ItemClick(object sender, EventArgs e)
         {
-            SaveFileDialog dlg = new SaveFileDialog();
-            dlg.Filter = "*.xml (*.xml files)| Xml Files";
-            dlg.DefaultExt = "xml";
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (SaveFileDialog dlg = new SaveFileDialog())
             {
-                // Exports only the control passed to the constructor, not timetables added later
-                // through the New button.
-                _fiveDControl.ExportToXml(dlg.FileName);
+                dlg.Filter = "Xml Files (*.xml)|*.xml";
+                dlg.DefaultExt = "xml";
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    // Exports only the control passed to the constructor, not timetables added
+                    // later through the New button.
+                    _fiveDControl.ExportToXml(dlg.FileName);
+                }
             }
 
         }
@@ -270,7 +272,7 @@ namespace VdcModuleFived
                     _barButtonSchedulerSchduleFiveD.Id = 265;
                     _barButtonSchedulerSchduleFiveD.LargeGlyph = global::VdcModuleFived.Properties.Resources.scheduler;
                     _barButtonSchedulerSchduleFiveD.Name = "barButtonSchedulerSchedule_xxx";
-                    _barButtonSchedulerSchduleFiveD.ButtonStyle = BarButtonStyle.DropDown;
+                    _barButtonSchedulerSchduleFiveD.ButtonStyle = BarButtonStyle.Check;
                     // Starts pressed, so the first click passes false to the hide/show delegate.
                     _barButtonSchedulerSchduleFiveD.Down = true;
                     _barButtonSchedulerSchduleFiveD.ItemClick += new ItemClickEventHandler(this.barButtonSchedulerSchduleFiveD_ItemClick);

@@ -12,9 +12,7 @@ namespace DevExpress.XtraBars
     public enum BarButtonStyle
     {
         Default,
-        Check,
-        DropDown,
-        CheckDropDown
+        Check
     }
 
     public class ItemClickEventArgs : EventArgs
@@ -75,7 +73,7 @@ namespace DevExpress.XtraBars
 
         public override void PerformClick()
         {
-            if (Enabled && ButtonStyle == BarButtonStyle.DropDown)
+            if (Enabled && ButtonStyle == BarButtonStyle.Check)
                 Down = !Down;
             base.PerformClick();
         }

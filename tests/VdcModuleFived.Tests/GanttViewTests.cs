@@ -328,6 +328,16 @@ namespace VdcModuleFived.Tests
                 Assert.Single(Schedule(host).ActivityTimeline);
                 Assert.Equal(0m, viewModel.CostAtSelectedTime);
                 Assert.Equal(1, Ui.Find<ResourcesTree>(host.FiveDControl).Rows.Count);
+
+                // Several selected: Shell with its subtask Walls, and Roof; Foundation goes with Shell.
+                host = StartWithSchedule();
+                var tree = Ui.Find<ResourcesTree>(host.FiveDControl);
+                tree.ClearSelection();
+                foreach (var row in new[] { 0, 2, 3 })
+                    tree.Rows[row].Selected = true;
+                ClickMenu(host, null, "Delete block");
+                Assert.Empty(Schedule(host).Task);
+                Assert.Empty(Schedule(host).ActivityTimeline);
             });
         }
 

@@ -161,6 +161,12 @@ namespace VdcModuleFived.Tests
                 new ImportFactoryExcelSixD().Import(sheet, "", null);
 
                 Assert.Equal(new[] { 7, 10, 0, 0.0 }, host.FiveDControl.ViewModel.Schedule.Task.Select(t => t.CustomCostA));
+
+                // A Unique ID that is no number fails the import, and the view goes on updating.
+                var bad = TestFiles.Xlsx(FiveDConstants.ExcelSixDImportSheetName, new object[] { "Unique ID", "ID", "Name", "Material" }, new object[] { "x", 1, "Roof", 1 });
+                Assert.Throws<FormatException>(() => new ImportFactoryExcelSixD().Import(bad, "", null));
+                host.Exports.barButtonAddTaskFiveD_ItemClick(null, EventArgs.Empty);
+                Assert.Equal(5, Ui.Find<DevExpress.XtraScheduler.UI.ResourcesTree>(host.FiveDControl).Rows.Count);
             });
         }
     }

@@ -55,6 +55,7 @@ namespace VdcModuleFived.Tests
             Assert.Equal(new[] { "AddHighlight", "Add", "Remove temporary", "Add highlight" }, schedule.Task.Select(t => t.Transition));
             Assert.Equal(4, schedule.ActivityTimeline.Count());
             Assert.Equal("Cost", schedule.CostFields.Single().Name);
+            Assert.Equal(new ScheduleDataSet().GetXml(), new FiveDViewModel().ScheduleXml);
         }
 
         [Fact]
@@ -89,7 +90,7 @@ namespace VdcModuleFived.Tests
                 Assert.Equal(new[] { "Cost", "Material" }, tree.Columns.Cast<DevExpress.XtraTreeList.Columns.TreeListColumn>().Where(c => c.Visible && c.FieldName.Contains("Cost")).Select(c => c.Caption));
                 host.Exports.barButtonAddTaskFiveD_ItemClick(null, EventArgs.Empty);
                 Assert.Equal(5, tree.Rows.Count);
-                Assert.Equal(8, host.CostsGraph.zedGraphControlMain.GraphPane.CurveList[0].Points.Count);
+                Assert.Equal(8, host.CostsGraph.zedGraphControlMain.GraphPane.CurveList.Single(c => c.Label.Text != "Selected date").Points.Count);
             });
         }
 
@@ -103,7 +104,7 @@ namespace VdcModuleFived.Tests
                 Assert.Empty(host.FiveDControl.ViewModel.Schedule.Task);
                 Assert.Same(host.FiveDControl.ViewModel, VdcProject.Instance.Store.OfType<FiveDViewModel>().Single());
                 Assert.Equal(0, Ui.Find<ResourcesTree>(host.FiveDControl).Rows.Count);
-                Assert.Equal(0, host.CostsGraph.zedGraphControlMain.GraphPane.CurveList[0].Points.Count);
+                Assert.Equal(0, host.CostsGraph.zedGraphControlMain.GraphPane.CurveList.Single(c => c.Label.Text != "Selected date").Points.Count);
             });
         }
 

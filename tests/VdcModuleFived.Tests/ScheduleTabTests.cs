@@ -165,7 +165,7 @@ namespace VdcModuleFived.Tests
         {
             Ui.Run(() =>
             {
-                var host = Ui.StartHost();
+                var host = GanttViewTests.StartWithSchedule();
                 host.Exports.barButtonNewSchduleFiveD_ItemClick(null, EventArgs.Empty);
 
                 var panel = host.ParentPanel.Controls.OfType<DockPanel>().Single(p => p != host.SchedulerPanel);
@@ -174,6 +174,10 @@ namespace VdcModuleFived.Tests
                 var control = panel.Controls.OfType<FiveDControl>().Single();
                 Assert.Equal("Timetable_1", control.ViewModel.Schedule.DataSetName);
                 Assert.Empty(control.ViewModel.Schedule.Task);
+                // The first timetable keeps its schedule.
+                Assert.Equal(4, host.FiveDControl.ViewModel.Schedule.Task.Count());
+                Assert.Equal(4, Ui.Find<DevExpress.XtraScheduler.UI.ResourcesTree>(host.FiveDControl).Rows.Count);
+                new FiveDViewModel().NewScheduleDataSet("Timetable_0");
 
                 host.Exports.barButtonNewSchduleFiveD_ItemClick(null, EventArgs.Empty);
                 Assert.Contains(host.ParentPanel.Controls.OfType<DockPanel>(), p => p.Text == "Timetable_2");

@@ -106,6 +106,12 @@ namespace VdcModuleFived.Tests
                     viewModel.SelectedTime = expected.Key;
                     Assert.Equal(expected.Value, State(Group("Walls")));
                 }
+
+                // Roof, ended last, decides all done, though it shows less than the older ones.
+                viewModel.Schedule.Task.FindById(13).VmGroup = "Walls";
+                viewModel.Schedule.Task.FindById(13).Transition = "Remove";
+                viewModel.SelectedTime = new DateTime(2030, 1, 1);
+                Assert.Equal("hidden", State(Group("Walls")));
             });
         }
 
@@ -208,6 +214,13 @@ namespace VdcModuleFived.Tests
                 var line = graph.GraphPane.CurveList["Selected date"];
                 Assert.Equal(new DateTime(2027, 2, 1).ToOADate(), line.Points[0].X);
                 Assert.Equal(Color.Red, ((LineItem)line).Line.Color);
+
+                // A change in daily mode keeps the date line and the whole curve in the Y range.
+                viewModel.Schedule.Task.FindById(10).CustomCostA = 20;
+                Assert.NotNull(graph.GraphPane.CurveList["Selected date"]);
+                curve = graph.GraphPane.CurveList["Material"];
+                Assert.Equal(45, graph.GraphPane.YAxis.Scale.Max);
+                Assert.Equal(45, Enumerable.Range(0, curve.Points.Count).Max(i => curve.Points[i].Y));
 
                 graph.GraphPane.ReverseTransform(new PointF(200, 150), out double x, out double y);
                 Ui.Mouse(graph, "MouseClick", MouseButtons.Left, 200, 150);
