@@ -65,7 +65,7 @@ namespace VdcModuleFived
             LineItem curve = zedGraphControlMain.GraphPane.AddCurve("Selected date", points, Color.Red, SymbolType.None);
             curve.Line.Width = 2;
             //sort
-            zedGraphControlMain.GraphPane.CurveList.Sort(new CurveItemTagComparer());
+            zedGraphControlMain.GraphPane.CurveList.Sort(new CurveItemLabelComparer());
             zedGraphControlMain.Invalidate();
         }
 
@@ -121,8 +121,8 @@ namespace VdcModuleFived
         /// </summary>
         private void UpdateGraph()
         {
-            string costeToDisplay = comboBoxCostParameter.Text;
-            zedGraphControlMain.GraphPane.Title.Text = costeToDisplay;
+            string costToDisplay = comboBoxCostParameter.Text;
+            zedGraphControlMain.GraphPane.Title.Text = costToDisplay;
             zedGraphControlMain.GraphPane.Chart.Fill = new Fill(Color.Beige);
             zedGraphControlMain.GraphPane.GraphObjList.Clear();
             var selectedDateShown = zedGraphControlMain.GraphPane.CurveList["Selected date"] != null;
@@ -130,15 +130,15 @@ namespace VdcModuleFived
             zedGraphControlMain.GraphPane.XAxis.Type = AxisType.Date;
             zedGraphControlMain.GraphPane.XAxis.Title.Text = "Date";
             zedGraphControlMain.GraphPane.XAxis.MajorGrid.IsVisible = true;
-            zedGraphControlMain.GraphPane.YAxis.Title.Text = costeToDisplay;
+            zedGraphControlMain.GraphPane.YAxis.Title.Text = costToDisplay;
             zedGraphControlMain.GraphPane.YAxis.MajorGrid.IsVisible = true;
 
             string propertyField = "Cost";
 
             // "Cost" or an empty selection plots the built-in Cost column. Any other name is
             // looked up in CostFields, with quotes doubled for the filter expression.
-            if ((fiveDControlParent.ViewModel.Schedule.CostFields.Count > 0) && (costeToDisplay != "") && (costeToDisplay != propertyField))
-                propertyField = (fiveDControlParent.ViewModel.Schedule.CostFields.Select("Name = '" + costeToDisplay.Replace("'", "''") + "'")[0] as ScheduleDataSet.CostFieldsRow).DataColumnName;
+            if ((fiveDControlParent.ViewModel.Schedule.CostFields.Count > 0) && (costToDisplay != "") && (costToDisplay != propertyField))
+                propertyField = (fiveDControlParent.ViewModel.Schedule.CostFields.Select("Name = '" + costToDisplay.Replace("'", "''") + "'")[0] as ScheduleDataSet.CostFieldsRow).DataColumnName;
 
             // Index 0 of the mode combo is "Cumulative". Any other index plots the daily value.
             SortedDictionary<DateTime, decimal> orderedCosts = GetOrderedCosts(propertyField, comboBoxCostCalculationMode.SelectedIndex == 0);
@@ -154,7 +154,7 @@ namespace VdcModuleFived
                 zedGraphControlMain.GraphPane.YAxis.Scale.Min = Convert.ToDouble(orderedCosts.Values.Min());
                 zedGraphControlMain.GraphPane.YAxis.Scale.Max = Convert.ToDouble(orderedCosts.Values.Max());
             }
-            LineItem curve = zedGraphControlMain.GraphPane.AddCurve(costeToDisplay, CurPts, Color.Red, SymbolType.Circle);
+            LineItem curve = zedGraphControlMain.GraphPane.AddCurve(costToDisplay, CurPts, Color.Red, SymbolType.Circle);
             curve.Line.Fill = new Fill(Color.Brown, Color.BurlyWood);
             curve.Symbol.Type = SymbolType.None;
             curve.Line.IsSmooth = false;
@@ -277,7 +277,7 @@ namespace VdcModuleFived
             zedGraphControlMain.RestoreScale(zedGraphControlMain.GraphPane);
         }
 
-        private class CurveItemTagComparer : IComparer<CurveItem>
+        private class CurveItemLabelComparer : IComparer<CurveItem>
         {
             public int Compare(CurveItem x, CurveItem y)
             {

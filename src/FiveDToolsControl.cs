@@ -89,7 +89,7 @@ namespace VdcModuleFived
         {
             // Setting DataSource below resets the selection. Restoring the text keeps the chosen
             // entry if that name is still in the list.
-            string storedSelectedIndex = comboBoxColorize.Text;
+            string storedSelectedText = comboBoxColorize.Text;
             comboBoxColorize.BeginUpdate();
             List<string> columnNames = new List<string>();
             // "Original" is always the first entry, ahead of the schedule's cost field names.
@@ -99,7 +99,7 @@ namespace VdcModuleFived
                 columnNames.Add(row.Name);
             }
             comboBoxColorize.DataSource = columnNames;
-            comboBoxColorize.Text = storedSelectedIndex;
+            comboBoxColorize.Text = storedSelectedText;
             comboBoxColorize.EndUpdate();
         }
 

@@ -101,7 +101,7 @@ namespace VdcModuleFived
 			}
 		}
 		
-		private TransitionHandler th { get; set; }
+		private TransitionHandler transitionHandler { get; set; }
 
 		public DateTime SelectedTime
 		{
@@ -160,7 +160,7 @@ namespace VdcModuleFived
 		public event ScheduleDataSetActivityTimelineRowChangedEventHandler OnScheduleDataSetActivityTimelineRowChanged;
 		#endregion
 
-		#region Methods eventually calls rad
+		#region Update events
 
 		public delegate void UpdatingEventHandler();
 		public delegate void UpdatedEventHandler();
@@ -304,7 +304,7 @@ namespace VdcModuleFived
 			}
 		}
 
-		private void updateGroupSates()
+		private void updateGroupStates()
 		{
 			var transitionStatus = new Dictionary<string, List<TaskActRow>>();
 
@@ -398,7 +398,7 @@ namespace VdcModuleFived
 						visibilityStates.Add(visibilityStateHelper);
 					} 
 
-					// Handle the svisibilityStates
+					// Handle the visibilityStates
 					var finalState=VisibilityStates.Visible;
 					if (numbOfDuringTasks == 1)
 					{
@@ -484,7 +484,7 @@ namespace VdcModuleFived
 			}
 		}
 
-		private void updateGroupSates2()
+		private void updateGroupStatesWithDuplicates()
 		{
 			var transitionStatus = new Dictionary<string, List<TaskActRow>>();
 
@@ -588,7 +588,7 @@ namespace VdcModuleFived
 						visibilityStates.Add(visibilityStateHelper);
 					}
 
-					// Handle the svisibilityStates
+					// Handle the visibilityStates
 					var finalState = VisibilityStates.Visible;
 					if (numbOfDuringTasks == 1)
 					{
@@ -702,7 +702,7 @@ namespace VdcModuleFived
 
 		void FiveDViewModel_OnSelectedTimeChanged(object sender, ObjectChangedEventArgs<DateTime> e)
 		{
-			updateGroupSates2();
+			updateGroupStatesWithDuplicates();
 		}
 
 		public enum VisibilityStates
@@ -774,10 +774,10 @@ namespace VdcModuleFived
 
 		private void ReassignTransitionHandler()
 		{
-			if (th != null)
-				th.Dispose();
+			if (transitionHandler != null)
+				transitionHandler.Dispose();
 
-			th = new TransitionHandler(this);
+			transitionHandler = new TransitionHandler(this);
 		}
 
 		#region Event handler bindings
@@ -812,7 +812,7 @@ namespace VdcModuleFived
 		{
 			CalculateAndSetCostAtSelectedTime(sender, new PropertyChangedEventArgs("Cost"));
 
-			updateGroupSates2();
+			updateGroupStatesWithDuplicates();
 
 			if (OnScheduleDataSetTaskRowChanged != null)
 				OnScheduleDataSetTaskRowChanged(sender, e);
@@ -821,7 +821,7 @@ namespace VdcModuleFived
 		public void ActivityTimeline_ActivityTimelineRowChanged(object sender,ScheduleDataSet.ActivityTimelineRowChangeEvent e)
 		{
 			CalculateAndSetCostAtSelectedTime(sender, new PropertyChangedEventArgs("Cost"));
-			updateGroupSates2();
+			updateGroupStatesWithDuplicates();
 			if (OnScheduleDataSetActivityTimelineRowChanged != null)
 				OnScheduleDataSetActivityTimelineRowChanged(sender, e);
 		}
@@ -844,7 +844,7 @@ namespace VdcModuleFived
 		void ActivityTimeline_ActivityTimelineRowDeleted(object sender, ScheduleDataSet.ActivityTimelineRowChangeEvent e)
 		{
 			CalculateAndSetCostAtSelectedTime(sender, new PropertyChangedEventArgs("Cost"));
-			updateGroupSates2();
+			updateGroupStatesWithDuplicates();
 		}
 
 		IVdcExplorable groupBeingDeleted = null;

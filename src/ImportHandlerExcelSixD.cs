@@ -81,7 +81,7 @@ namespace VdcModuleFived
             if (result.Tables.Count == 0)
                 return;
 
-            //loop starts at 3 because we wanna avoid rpid, name and id
+            //loop starts at 3 because we wanna avoid unique id, id and name
             for (int i = 3; i < result.Tables[0].Columns.Count && i < 8; i++)
             {
                 // The sheet's header becomes the display name, and ExcelColumnsMap gives the task

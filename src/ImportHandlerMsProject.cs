@@ -198,22 +198,22 @@ namespace VdcModuleFived
                                     // For example, 1.2.3 gives 1.2 as its parent key, and a top-level
                                     // task such as 4 gives an empty key.
                                     string outlineNumber = outlineNumberNode.InnerText;
-                                    string[] desc = outlineNumber.Split('.');
+                                    string[] outlineParts = outlineNumber.Split('.');
 
                                     // find the parent by excluding last token after '.'
                                     // determined by Task.OutlineNumber
                                     string parentOutlineNumber = "";
-                                    for (int j = 0; j < desc.Length - 1; j++)
+                                    for (int j = 0; j < outlineParts.Length - 1; j++)
                                     {
                                         string sep = ".";
-                                        if (j == desc.Length - 2) sep = "";
-                                        parentOutlineNumber += desc[j] + sep;
+                                        if (j == outlineParts.Length - 2) sep = "";
+                                        parentOutlineNumber += outlineParts[j] + sep;
                                     }
 
                                     // A task whose parent outline number was not seen becomes a root
                                     // with ParentId 0; a repeated outline number throws in
                                     // levelMap.Add.
-                                    if (desc.Length >= 2 && levelMap.ContainsKey(parentOutlineNumber))
+                                    if (outlineParts.Length >= 2 && levelMap.ContainsKey(parentOutlineNumber))
                                     {
                                         newOrExistingTask.Id = long.Parse(node.SelectSingleNode("ms:UID", nsmgr).InnerText);
                                         newOrExistingTask.ParentId = levelMap[parentOutlineNumber];
@@ -231,17 +231,17 @@ namespace VdcModuleFived
                                         if (importGroup)
                                         {
                                             var extendedAtNodes = node.SelectNodes("ms:ExtendedAttribute", nsmgr);
-                                            foreach (XmlNode last in extendedAtNodes)
+                                            foreach (XmlNode extendedAtNode in extendedAtNodes)
                                             {
 
-                                                var fieldIDNode = last.SelectSingleNode("ms:FieldID", nsmgr);
+                                                var fieldIDNode = extendedAtNode.SelectSingleNode("ms:FieldID", nsmgr);
 
                                                 // The task attribute is matched by the FieldID
                                                 // declared for the vdcgroup alias, not by the alias
                                                 // itself.
                                                 if (fieldIDNode.InnerText == groupFieldID)  // it is "vdcgroup" which MUST match a FieldID
                                                 {
-                                                    newOrExistingTask.VmGroup = last.SelectSingleNode("ms:Value", nsmgr).InnerText;
+                                                    newOrExistingTask.VmGroup = extendedAtNode.SelectSingleNode("ms:Value", nsmgr).InnerText;
                                                 }
 
                                             }
@@ -365,10 +365,10 @@ namespace VdcModuleFived
             }
             else
             {
-                var existingGroupID = VdcProject.Instance.Store.Where(g => g is IVdcExplorable && (g as IVdcExplorable).Name == taskName).Select(g => (g as IVdcExplorable).Name);
-                if (existingGroupID.Count() > 0)
+                var existingGroupNames = VdcProject.Instance.Store.Where(g => g is IVdcExplorable && (g as IVdcExplorable).Name == taskName).Select(g => (g as IVdcExplorable).Name);
+                if (existingGroupNames.Count() > 0)
                 {
-                    task.VmGroup = existingGroupID.First();
+                    task.VmGroup = existingGroupNames.First();
                 }
             }
         }
