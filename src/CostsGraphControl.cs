@@ -133,7 +133,7 @@ namespace VdcModuleFived
             zedGraphControlMain.GraphPane.YAxis.Title.Text = costToDisplay;
             zedGraphControlMain.GraphPane.YAxis.MajorGrid.IsVisible = true;
 
-            string propertyField = "Cost";
+            string propertyField = FiveDConstants.ColumnCost;
 
             // "Cost" or an empty selection plots the built-in Cost column. Any other name is
             // looked up in CostFields, with quotes doubled for the filter expression.

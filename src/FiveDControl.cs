@@ -11,7 +11,6 @@ using VdcCommon;
 using VdcInterfaces;
 using VdcObjects;
 using VdcDorvavia;
-using ScheduleDataSet = VdcModuleFived.ScheduleDataSet;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +20,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using System.Xml.Serialization;
-using TransitionHandler = VdcModuleFived.TransitionHandler;
 
 namespace VdcModuleFived
 {
@@ -644,7 +642,7 @@ namespace VdcModuleFived
             // deepest rows are removed before their parents.
             for (var i = children.Count() - 1; i >= 0; i--)
             {
-                if ((DataRowView)children[i].Resource.GetRow(this.schedulerStorage1) != null)
+                if (children[i].Resource.GetRow(this.schedulerStorage1) != null)
                 {
                     deleteChildren(children[i]);
                     ScheduleDataSet.TaskRow currentTask = ViewModel.Schedule.Task.FindById((long)children[i].Resource.Id);

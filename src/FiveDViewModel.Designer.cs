@@ -254,7 +254,7 @@ namespace VdcModuleFived
 
 		private void CalculateAndSetCostAtSelectedTime(object sender, PropertyChangedEventArgs e)
 		{
-			costAtSelectedTime.Value = GetCumulativeValueAtDate(SelectedTime, "Cost");
+			costAtSelectedTime.Value = GetCumulativeValueAtDate(SelectedTime, FiveDConstants.ColumnCost);
 		}
 
 		public void BeginUpdate()
@@ -874,7 +874,7 @@ namespace VdcModuleFived
 			if (originalColors == null)
 				SaveOriginalColors();
 
-			var field = "Cost"; 
+			var field = FiveDConstants.ColumnCost;
 			if (Schedule.CostFields.Count > 0)
 				field = ((Schedule.CostFields.Select("Name = '" + selectedCostText.Replace("'", "''") + "'"))[0] as ScheduleDataSet.CostFieldsRow).DataColumnName;
 

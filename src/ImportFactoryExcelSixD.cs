@@ -49,7 +49,7 @@ namespace VdcModuleFived
                     excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
                     excelReader.IsFirstRowAsColumnNames = true;
                     DataSet result = excelReader.AsDataSet();
-                    if (result.Tables.Contains("6D Attributes"))
+                    if (result.Tables.Contains(FiveDConstants.ExcelSixDImportSheetName))
                         isCompatible = true;
 
                     excelReader.Close();

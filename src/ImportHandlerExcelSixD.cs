@@ -15,8 +15,7 @@ namespace VdcModuleFived
                 var MyFiveDViewModels = VdcCommon.VdcProject.Instance.Store.Where(x => x is FiveDViewModel);
                 if (MyFiveDViewModels.Count() > 0)
                 {
-                    FiveDViewModel MyFiveDViewModel = MyFiveDViewModels.First() as FiveDViewModel;
-                    return MyFiveDViewModel;
+                    return MyFiveDViewModels.First() as FiveDViewModel;
                 }
                 else
                     return null;

@@ -248,7 +248,7 @@ namespace VdcModuleFived
                                         }
                                     }
                             
-                                    XmlElement fixedCostNode = (XmlElement)node.SelectSingleNode("ms:FixedCost", nsmgr);
+                                    XmlNode fixedCostNode = node.SelectSingleNode("ms:FixedCost", nsmgr);
                                     if (fixedCostNode != null)
                                     {
                                         // FixedCost is divided by 100, so 12500 becomes 125.0. Parsing
@@ -280,7 +280,7 @@ namespace VdcModuleFived
                                     act.TaskId = newOrExistingTask.Id;
                                     act.TaskRow = newOrExistingTask;
 
-                                    if ((XmlElement)node.SelectSingleNode("ms:Start", nsmgr) != null)
+                                    if (node.SelectSingleNode("ms:Start", nsmgr) != null)
                                     {
                                         // The date keeps whatever time zone kind the XML text gives
                                         // it.
@@ -294,7 +294,7 @@ namespace VdcModuleFived
                                         act.StartDate = DateTime.Now;
                                     }
 
-                                    if ((XmlElement)node.SelectSingleNode("ms:Finish", nsmgr) != null)
+                                    if (node.SelectSingleNode("ms:Finish", nsmgr) != null)
                                     {
                                         act.EndDate = XmlConvert.ToDateTime(node.SelectSingleNode("ms:Finish", nsmgr).InnerText, XmlDateTimeSerializationMode.RoundtripKind);
                                     }
